@@ -1,0 +1,88 @@
+using System;
+using System.ComponentModel;
+using System.Drawing;
+using System.Windows.Forms;
+using NorsaTix.Modell;
+using System.Drawing.Drawing2D;
+
+namespace NorsaTix.View
+{ // namespace 
+    /// <summary>
+    /// Dialog für die Editierung der Kennlinien der Stellglieder
+    /// </summary>
+    public class DlgMapping : Form
+    { // class
+
+        // ---------------------------------------------
+        // Dialog Elemente
+        private System.ComponentModel.IContainer components;
+        private Panel panMap;
+        private Button button1;
+
+        protected override void Dispose(bool disposing)
+        {
+            if (disposing && (components != null))
+            {
+                components.Dispose();
+            }
+            base.Dispose(disposing);
+        }
+
+        private void InitializeComponent()
+        {
+            this.panMap = new System.Windows.Forms.Panel();
+            this.button1 = new System.Windows.Forms.Button();
+            this.SuspendLayout();
+            // 
+            // panMap
+            // 
+            this.panMap.Location = new System.Drawing.Point(12, 12);
+            this.panMap.Name = "panMap";
+            this.panMap.Size = new System.Drawing.Size(702, 419);
+            this.panMap.TabIndex = 0;
+            // 
+            // button1
+            // 
+            this.button1.DialogResult = System.Windows.Forms.DialogResult.OK;
+            this.button1.Location = new System.Drawing.Point(308, 437);
+            this.button1.Name = "button1";
+            this.button1.Size = new System.Drawing.Size(114, 37);
+            this.button1.TabIndex = 1;
+            this.button1.Text = "Schließen";
+            this.button1.UseVisualStyleBackColor = true;
+            this.button1.Click += new System.EventHandler(this.button1_Click);
+            // 
+            // DlgMapping
+            // 
+            this.AutoScaleDimensions = new System.Drawing.SizeF(6F, 13F);
+            this.AutoScaleMode = System.Windows.Forms.AutoScaleMode.Font;
+            this.ClientSize = new System.Drawing.Size(731, 479);
+            this.Controls.Add(this.button1);
+            this.Controls.Add(this.panMap);
+            this.FormBorderStyle = System.Windows.Forms.FormBorderStyle.Fixed3D;
+            this.MaximizeBox = false;
+            this.Name = "DlgMapping";
+            this.StartPosition = System.Windows.Forms.FormStartPosition.CenterParent;
+            this.Text = "Kennlinie";
+            this.ResumeLayout(false);
+
+        }
+
+        public DlgMapping(ALSAVEX_Config cfg, Mapper mapper)
+        { // DlgMapping
+            InitializeComponent();
+            // The mapping control needs panMap as its host, so it is created after
+            // InitializeComponent.
+            UC_Mapping mapping = new UC_Mapping(cfg, panMap, mapper);
+        } // DlgMapping
+
+        /// <summary>
+        /// Closing comes from button1's DialogResult of OK when the dialog is shown modally; this
+        /// handler does no work of its own.
+        /// </summary>
+        private void button1_Click(object sender, EventArgs e)
+        { // button1_Click
+        } // button1_Click
+
+    } // class
+} // namespace
