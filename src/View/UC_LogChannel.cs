@@ -46,7 +46,7 @@ namespace NorsaTix.View
         private System.Windows.Forms.ColumnHeader columnHeader10;
         private System.Windows.Forms.Button button1;
 
-        public void UC_ViewerInit(ALSAVEX_Config cfg, Control parent, DlgCtrl mainDlg)
+        public void UC_ViewerInit(ALSAVEX_Config cfg, System.Windows.Forms.Control parent, DlgCtrl mainDlg)
         { // UC_ViewerInit
             this.mainDlg = mainDlg;
             this.cfg = cfg;
@@ -174,7 +174,7 @@ namespace NorsaTix.View
         /// Parent and size are set first. InitializeComponent must run before panMemory is used.
         /// The listener is registered last, because hasChanged needs lvLogChn.
         /// </summary>
-        public UC_LogChannel(ALSAVEX_Config cfg, Control parent, DlgCtrl mainDlg)
+        public UC_LogChannel(ALSAVEX_Config cfg, System.Windows.Forms.Control parent, DlgCtrl mainDlg)
         { // UC_LogChannel
             UC_ViewerInit(cfg, parent, mainDlg);
             InitializeComponent();
