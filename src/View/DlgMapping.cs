@@ -19,6 +19,9 @@ namespace NorsaTix.View
         private Panel panMap;
         private Button button1;
 
+        ALSAVEX_Config cfg;
+        UC_Mapping mapping;
+
         protected override void Dispose(bool disposing)
         {
             if (disposing && (components != null))
@@ -73,8 +76,18 @@ namespace NorsaTix.View
             InitializeComponent();
             // The mapping control needs panMap as its host, so it is created after
             // InitializeComponent.
-            UC_Mapping mapping = new UC_Mapping(cfg, panMap, mapper);
+            this.cfg = cfg;
+            mapping = new UC_Mapping(cfg, panMap, mapper);
         } // DlgMapping
+
+        /// <summary>
+        /// The mapping control listens to the model; once closed it must not be called again.
+        /// </summary>
+        protected override void OnFormClosed(FormClosedEventArgs e)
+        { // OnFormClosed
+            cfg.removeListener(mapping);
+            base.OnFormClosed(e);
+        } // OnFormClosed
 
         /// <summary>
         /// Closing comes from button1's DialogResult of OK when the dialog is shown modally; this
