@@ -53,7 +53,7 @@ namespace NorsaTix.View
                 }
                 else
                 {
-                    pbOvfMem.Value = pbOvfMem.Minimum;
+                    pbOvfMem.Value = pbOvfMem.Maximum;
                 }
             }
             else
