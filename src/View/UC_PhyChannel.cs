@@ -46,9 +46,17 @@ namespace NorsaTix.View
             cbTyp0.SelectedIndex = (int)cfg.phyChnCfg.channel[0].PhyChnTyp;
             cbTyp1.SelectedIndex = (int)cfg.phyChnCfg.channel[1].PhyChnTyp;
             updating = false;
-            pgChn0.SelectedObject = cfg.phyChnCfg.channel[0];
-            pgChn1.SelectedObject = cfg.phyChnCfg.channel[1];
-            pgTimer.SelectedObject = cfg.phyChnCfg;
+            show(pgChn0, cfg.phyChnCfg.channel[0]);
+            show(pgChn1, cfg.phyChnCfg.channel[1]);
+            show(pgTimer, cfg.phyChnCfg);
+        }
+
+        void show(PropertyGrid pg, object o)
+        {
+            if (pg.SelectedObject != o)
+                pg.SelectedObject = o;
+            else
+                pg.Refresh();
         }
 
         /// <summary>
