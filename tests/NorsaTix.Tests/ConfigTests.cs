@@ -62,9 +62,17 @@ namespace NorsaTix.Tests
             Assert.True(cfg.canLoad());
 
             ALSAVEX_Config cfg2 = TestEnv.NewConfig();
-            cfg2.Folder = folder;
-            List<string> boxes = TestEnv.Boxes(cfg2.load);
-            Assert.Equal(new List<string> { "Vorhandene Daten geladen" }, boxes);
+            using (DlgMain dlg = new DlgMain(cfg2))
+            {
+                dlg.Show();
+                dlg.displayDlg(2);
+                Button load = TestEnv.Find<Button>(dlg, "btnLoad");
+                Assert.False(load.Enabled);
+                TestEnv.Find<TextBox>(dlg, "tbFolder").Text = folder;
+                Assert.True(load.Enabled);
+                List<string> boxes = TestEnv.Boxes(load.PerformClick);
+                Assert.Equal(new List<string> { "Vorhandene Daten geladen" }, boxes);
+            }
 
             Assert.Equal(2, cfg2.sndPool.Count());
             Assert.Equal(TestEnv.Wav("Hupe.wav"), cfg2.sndPool.get(1).OrgName);

@@ -1,4 +1,6 @@
 using System.Collections.Generic;
+using System.Windows.Forms;
+using NorsaTix.Control;
 using NorsaTix.Modell;
 using Xunit;
 
@@ -76,6 +78,31 @@ namespace NorsaTix.Tests
             Assert.False(fi.isConfiguerd());
             CheckMsg m = cfg.checkConfig().Find(c => c.msg.Contains("nicht alle Parameter gesetzt"));
             Assert.Equal(5, m.DlgID);
+        }
+
+        [Fact]
+        public void SoundsPageSetsFlagsShowsARefusedMoveAndAsksBeforeRemoving()
+        {
+            ALSAVEX_Config cfg = TestEnv.NewConfig();
+            cfg.sndPool.add(TestEnv.Wav("Motor.wav"));
+            cfg.sndPool.add(TestEnv.Wav("Hupe.wav"));
+            soundInstance(cfg, 0, 1);
+            using (DlgMain dlg = new DlgMain(cfg))
+            {
+                dlg.Show();
+                dlg.displayDlg(3);
+                ListBox lb = TestEnv.Find<ListBox>(dlg, "lbSnd");
+                lb.SelectedIndex = 1;
+                TestEnv.Find<CheckBox>(dlg, "cbTrackable").Checked = true;
+                Assert.True(cfg.sndPool.get(1).Trackable);
+                Assert.EndsWith("[----T-]", (string)lb.Items[1]);
+
+                List<string> boxes = TestEnv.Boxes(TestEnv.Find<Button>(dlg, "btnUp").PerformClick);
+                Assert.Contains("Der Startklang muss vor dem Laufklang liegen.", boxes[0]);
+                boxes = TestEnv.Boxes(TestEnv.Find<Button>(dlg, "btnRemove").PerformClick);
+                Assert.Contains("verwendet", boxes[0]);
+                Assert.Equal(2, cfg.sndPool.Count());
+            }
         }
     }
 }
