@@ -75,7 +75,7 @@ namespace NorsaTix.Modell
         public bool hasReferenceTo(SndItem s)
         {
             foreach (FsmParamInst pi in ParamInst)
-                if (pi.Sound != null && pi.Sound == s)
+                if (pi.Sound == s)
                     return true;
             return false;
         }
@@ -124,10 +124,16 @@ namespace NorsaTix.Modell
                 Sound = null;
         }
 
+        /// <summary>
+        /// The value is the sound's position, so a move needs nothing here.
+        /// </summary>
         public void isMoved(SndItem si)
         {
         }
 
+        /// <summary>
+        /// The constraint's message if this parameter's sound took the ID newID, else "".
+        /// </summary>
         public string canMove(SndItem si, byte newID)
         {
             if (Sound != si)
