@@ -37,9 +37,10 @@ namespace NorsaTix.View
                 l.Size = new System.Drawing.Size(200, 17);
                 l.Text = pi.Param.name + ":";
                 Controls.Add(l);
-                inputs.Add(pi.Param.typ == FsmParam.SOUND ? newSoundInput(pi) : newNumberInput(pi));
-                inputs[inputs.Count - 1].Location = new System.Drawing.Point(220, y);
-                Controls.Add(inputs[inputs.Count - 1]);
+                System.Windows.Forms.Control input = pi.Param.typ == FsmParam.SOUND ? newSoundInput(pi) : newNumberInput(pi);
+                input.Location = new System.Drawing.Point(220, y);
+                inputs.Add(input);
+                Controls.Add(input);
                 y += 28;
             }
             btnOk.Top = btnCancel.Top = y + 10;
