@@ -194,7 +194,7 @@ namespace NorsaTix.Control
             this.MaximizeBox = false;
             this.Name = "DlgMain";
             this.StartPosition = System.Windows.Forms.FormStartPosition.CenterScreen;
-            this.Text = "VE-Servo - Konfigurationsassistent";
+            this.Text = "Konfigurationsassistent";
             this.ResumeLayout(false);
         }
     }

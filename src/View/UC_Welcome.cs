@@ -32,7 +32,7 @@ namespace NorsaTix.View
             this.label1.Name = "label1";
             this.label1.Size = new System.Drawing.Size(660, 200);
             this.label1.TabIndex = 0;
-            this.label1.Text = "Willkommen beim Konfigurationsassistenten für den VE-Servo.\r\n\r\n" +
+            this.label1.Text = "Willkommen beim Konfigurationsassistenten für das Soundmodul.\r\n\r\n" +
                 "Der Assistent bereitet das Verzeichnis der SD-Karte des Moduls vor. Schritt für Schritt wählen Sie " +
                 "die Ressourcendateien, das Zielverzeichnis, die Klänge, die Eingänge und die logischen Kanäle mit " +
                 "ihren Bedienmodellen und Kennlinien. Zum Schluss wird die Konfiguration auf Plausibilität geprüft " +
