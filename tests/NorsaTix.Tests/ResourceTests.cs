@@ -1,5 +1,9 @@
+using System;
 using System.Collections.Generic;
 using System.IO;
+using System.Reflection;
+using System.Windows.Forms;
+using NorsaTix.Control;
 using NorsaTix.Modell;
 using Xunit;
 
@@ -35,6 +39,70 @@ namespace NorsaTix.Tests
             Assert.Contains("Ungültige Datei", boxes);
             Assert.Equal(0, cfg.fsmDir.Count());
             Assert.Equal(TestEnv.FsmFile, new NorsaTix.Properties.Settings().FSMpath);
+        }
+
+        [Fact]
+        public void ChosenFileAndColumnWidthComeBackAtTheNextStart()
+        {
+            string chosen = Path.Combine(TestEnv.NewFolder(), "Modelle");
+            File.Copy(TestEnv.FsmFile, chosen);
+            string first = Start.run(chosen);
+            Assert.StartsWith(chosen + " ", first);
+            Assert.Equal(first, Start.run(null));
+        }
+
+        /// <summary>
+        /// Starts the program in a domain of its own, so that NorsaTix.exe and its configuration
+        /// file are used as at a start by the README command; once the window is up, it chooses a
+        /// file on page 1 and widens a column on page 5, then closes the window.
+        /// </summary>
+        public class Start : MarshalByRefObject
+        {
+            string choose;
+            string seen;
+
+            public static string run(string choose)
+            {
+                string exe = Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "NorsaTix.exe");
+                AppDomainSetup setup = new AppDomainSetup();
+                setup.ApplicationBase = AppDomain.CurrentDomain.BaseDirectory;
+                setup.ConfigurationFile = exe + ".config";
+                AppDomain d = AppDomain.CreateDomain("NorsaTix", null, setup);
+                try
+                {
+                    Start s = (Start)d.CreateInstanceAndUnwrap(typeof(Start).Assembly.FullName, typeof(Start).FullName);
+                    s.prepare(choose);
+                    d.ExecuteAssembly(exe);
+                    return s.seen;
+                }
+                finally
+                {
+                    AppDomain.Unload(d);
+                }
+            }
+
+            public void prepare(string choose)
+            {
+                this.choose = choose;
+                Application.Idle += onIdle;
+            }
+
+            void onIdle(object sender, EventArgs e)
+            {
+                Application.Idle -= onIdle;
+                DlgMain dlg = (DlgMain)Application.OpenForms[0];
+                ALSAVEX_Config cfg = (ALSAVEX_Config)typeof(DlgMain).GetField("cfg",
+                    BindingFlags.NonPublic | BindingFlags.Instance).GetValue(dlg);
+                dlg.displayDlg(5);
+                ListView lv = (ListView)dlg.Controls.Find("lvLogChn", true)[0];
+                if (choose != null)
+                {
+                    cfg.fsmDir.SrcFile = choose;
+                    lv.Columns[3].Width++;
+                }
+                seen = cfg.fsmDir.SrcFile + " " + lv.Columns[3].Width;
+                dlg.Close();
+            }
         }
     }
 }
