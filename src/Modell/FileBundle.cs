@@ -90,7 +90,7 @@ namespace NorsaTix.Modell
             BinaryReader rd = null;
             try
             {
-                fs = new FileStream(this._fileName, FileMode.Open);
+                fs = new FileStream(this._fileName, FileMode.Open, FileAccess.Read);
                 rd = new BinaryReader((Stream)fs);
                 // Kennung einlesen
                 byte[] data = rd.ReadBytes(Kennung.Length);
@@ -138,7 +138,7 @@ namespace NorsaTix.Modell
                 fs.Close();
                 // Reopened to read the header from the start, since the stream now sits at the end
                 // of the file.
-                fs = new FileStream(this._fileName, FileMode.Open);
+                fs = new FileStream(this._fileName, FileMode.Open, FileAccess.Read);
                 rd = new BinaryReader((Stream)fs);
                 // Die Kennung einlesen => die HEader liegen ja an bekannter Stelle... theoretisch
                 data = rd.ReadBytes(Kennung.Length);

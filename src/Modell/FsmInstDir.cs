@@ -42,7 +42,7 @@ namespace NorsaTix.Modell
             try 
             {
                 string fn = FsmInstance.getFileName(cfg.Folder, instID);
-                FileStream fs = new FileStream(fn, FileMode.Open);
+                FileStream fs = new FileStream(fn, FileMode.Open, FileAccess.Read);
                 BinaryReader br = new BinaryReader(fs);
 
                 FileInfo fi = new FileInfo(fn);

@@ -216,7 +216,7 @@ namespace NorsaTix.Modell
 
                 byte[] result;
                 // Datei lesen  
-                FileStream fs = new FileStream(fname, FileMode.Open);
+                FileStream fs = new FileStream(fname, FileMode.Open, FileAccess.Read);
                 BinaryReader br = new BinaryReader(fs);
                 result = br.ReadBytes((int)fi.Length);
                 fs.Close();

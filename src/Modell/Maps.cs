@@ -50,7 +50,7 @@ namespace NorsaTix.Modell
 			try {
 				string filename = getFilename();
 				FileInfo fi = new FileInfo(filename);
-				FileStream fs = new FileStream(filename, FileMode.Open);
+				FileStream fs = new FileStream(filename, FileMode.Open, FileAccess.Read);
 				BinaryReader br = new BinaryReader(fs);
 				Byte[] data = br.ReadBytes((int)fi.Length);
 				fs.Close();

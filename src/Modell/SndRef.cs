@@ -142,7 +142,7 @@ namespace NorsaTix.Modell {
                 SndItems.Clear();
                 string fName = getFilename();
                 FileInfo fi = new FileInfo(fName);
-                FileStream fs = new FileStream(fName, FileMode.Open);
+                FileStream fs = new FileStream(fName, FileMode.Open, FileAccess.Read);
                 BinaryReader r = new BinaryReader(fs);
                 byte[] data = r.ReadBytes((int)fi.Length);
                 r.Close();
@@ -167,7 +167,7 @@ namespace NorsaTix.Modell {
             }
             try {
                 string fName = cfg.Folder + ADD_PATH + ADD_FNAME_NAMES;
-                FileStream fs = new FileStream(fName, FileMode.Open);
+                FileStream fs = new FileStream(fName, FileMode.Open, FileAccess.Read);
                 StreamReader r=new StreamReader (fs);
                 
                 // Names are matched to sounds by line order. If there are fewer lines than sounds,
@@ -370,7 +370,7 @@ namespace NorsaTix.Modell {
         public int load() {
             try {
                 string fName = getFilename();
-                FileStream fs = new FileStream(fName, FileMode.Open);
+                FileStream fs = new FileStream(fName, FileMode.Open, FileAccess.Read);
                 BinaryReader r = new BinaryReader(fs);
                 FileInfo fi = new FileInfo(fName);
                 byte[] data = r.ReadBytes((int)fi.Length);

@@ -32,7 +32,7 @@ namespace NorsaTix.Modell
 		public Byte [] getData()
 		{
 			try {
-				FileStream fs = new FileStream(fileName, FileMode.Open);
+				FileStream fs = new FileStream(fileName, FileMode.Open, FileAccess.Read);
 				fs.Position = off;
 				BinaryReader br = new BinaryReader(fs);
 				Byte[] data = br.ReadBytes((int)len);
@@ -52,7 +52,7 @@ namespace NorsaTix.Modell
 		public FileStream getFileStream()
 		{
 			try {
-				FileStream fs = new FileStream(fileName, FileMode.Open);
+				FileStream fs = new FileStream(fileName, FileMode.Open, FileAccess.Read);
 				fs.Position = off;
 				return fs;
 			}

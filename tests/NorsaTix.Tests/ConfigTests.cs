@@ -70,7 +70,11 @@ namespace NorsaTix.Tests
                 Assert.False(load.Enabled);
                 TestEnv.Find<TextBox>(dlg, "tbFolder").Text = folder;
                 Assert.True(load.Enabled);
+                List<FileStream> held = new List<FileStream>();
+                foreach (string f in Directory.GetFiles(Path.Combine(folder, "VE_SERVO", "USER")))
+                    held.Add(new FileStream(f, FileMode.Open, FileAccess.Read, FileShare.Read));
                 List<string> boxes = TestEnv.Boxes(load.PerformClick);
+                held.ForEach(h => h.Close());
                 Assert.Equal(new List<string> { "Vorhandene Daten geladen" }, boxes);
             }
 

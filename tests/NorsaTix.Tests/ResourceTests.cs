@@ -14,7 +14,11 @@ namespace NorsaTix.Tests
         [Fact]
         public void ReadsModelsPropertiesAndSystemSounds()
         {
-            ALSAVEX_Config cfg = TestEnv.NewConfig();
+            ALSAVEX_Config cfg = null;
+            // Another program that reads the files lets others read them too, but not write.
+            using (new FileStream(TestEnv.FsmFile, FileMode.Open, FileAccess.Read, FileShare.Read))
+            using (new FileStream(TestEnv.SndFile, FileMode.Open, FileAccess.Read, FileShare.Read))
+                Assert.Empty(TestEnv.Boxes(delegate { cfg = TestEnv.NewConfig(); }));
             Assert.Equal(new List<string> { "Mehrstufig", "Antrieb", "Schalter" }, cfg.fsmDir.propList);
             Assert.Equal(2, cfg.fsmDir.Count());
             Fsm motor = cfg.fsmDir.get(10);
