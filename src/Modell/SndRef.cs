@@ -170,10 +170,13 @@ namespace NorsaTix.Modell {
                 FileStream fs = new FileStream(fName, FileMode.Open, FileAccess.Read);
                 StreamReader r=new StreamReader (fs);
                 
-                // Names are matched to sounds by line order. If there are fewer lines than sounds,
-                // ReadLine returns null for the rest.
+                // Line i holds the name of USERi.WAV, so the line of a sound that failed to load is
+                // skipped. If there are fewer lines than sounds, ReadLine returns null for the rest.
+                int n = 0;
                 foreach (SndItem si in SndItems) { 
                     string line= r.ReadLine();
+                    while (si.OrgName != cfg.Folder + ADD_PATH + "USER" + string.Format("{0:D4}", n++) + ".WAV")
+                        line = r.ReadLine();
                     si.OrgName = line;
                 }
                 r.Close();

@@ -95,6 +95,13 @@ namespace NorsaTix.Tests
             Assert.True(sw2.hasReferenceTo(cfg2.sndPool.get(1)));
             Assert.Equal(1, sw2.getParamInst(1).Value);
             Assert.Equal(new List<Point> { new Point(10, 100), new Point(90, 400) }, cfg2.maps.mapper[Maps.SPEED].pts);
+
+            // A sound that cannot be loaded is left out; the others keep their own names.
+            File.Delete(user(folder, "USER0000.WAV"));
+            ALSAVEX_Config cfg3 = TestEnv.NewConfig();
+            cfg3.Folder = folder;
+            TestEnv.Boxes(cfg3.load);
+            Assert.Equal(TestEnv.Wav("Hupe.wav"), cfg3.sndPool.get(0).OrgName);
         }
 
         /// <summary>
