@@ -110,9 +110,11 @@ namespace NorsaTix.Modell
 			} while (c[i - 1] != 0);
 			_Beschreibung = new string(c, 0, i - 1);
 
-			// Everything from here to the end of the array is read as the image.
+			// Everything from here to the end of the array is read as the image. It is copied, since
+			// a bitmap needs its stream as long as it lives.
 			MemoryStream stream = new MemoryStream(data, idx, data.Length - idx);
-			_picture = new Bitmap(stream);
+			using (Bitmap read = new Bitmap(stream))
+				_picture = new Bitmap(read);
 			stream.Close();
 
 			// diese Daten gehen in den ALSAVEX-Memory
