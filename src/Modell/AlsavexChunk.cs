@@ -38,7 +38,7 @@ namespace NorsaTix.Modell
             // toBytes still report the declared size. A declared size of zero leaves chunkData
             // null.
             chunkData = copyBytes(data, off + 8,
-                (dwSize > maxDataLen - 8) ? maxDataLen - 8 : dwSize
+                (dwSize > maxDataLen - off - 8) ? maxDataLen - off - 8 : dwSize
             );
         }
         public Chunk(byte[] data, uint off)

@@ -329,10 +329,10 @@ namespace NorsaTix.Modell {
         public byte timer2 {
             get { return _timer2; }
             set {
-                // timer2 may not be below timer1; a smaller value becomes timer1+10. For example,
-                // with timer1=50, a value of 20 becomes 60.
+                // timer2 may not be below timer1; a smaller value becomes timer1+10, at most 255.
+                // For example, with timer1=50, a value of 20 becomes 60.
                 if (value < _timer1) {
-                    _timer2 = (byte)(_timer1+10);
+                    _timer2 = (byte)Math.Min(_timer1+10, 255);
                 } else {
                     _timer2 = value;
                 }
