@@ -269,13 +269,15 @@ namespace NorsaTix.Modell
             SrcFile src = srcFiles[ID];
             // Zielverzeichnis definieren
             string f = dest + "\\" + preFN + String.Format("{0:D5}", src.ID) + postFN;
-            FileStream fs = new FileStream(f, FileMode.Create);
-            BinaryWriter wr = new BinaryWriter(fs);
-            byte[] data = src.getData();
-            // Daten in die Zieldatei schreiben
-            wr.Write(data);
-            wr.Close();
-            fs.Close();
+            using (FileStream fs = new FileStream(f, FileMode.Create))
+            {
+                BinaryWriter wr = new BinaryWriter(fs);
+                byte[] data = src.getData();
+                // Daten in die Zieldatei schreiben
+                wr.Write(data);
+                wr.Close();
+                fs.Close();
+            }
         }
 
         /// <summary>

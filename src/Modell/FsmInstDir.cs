@@ -108,9 +108,10 @@ namespace NorsaTix.Modell
             {
                 // A failed file is reported and the loop goes on with the next one. The progress
                 // display only advances for files that were written.
+                FileStream fs = null;
                 try
                 {
-                    FileStream fs = new FileStream(fi.getFileName(), FileMode.Create);
+                    fs = new FileStream(fi.getFileName(), FileMode.Create);
                     BinaryWriter bw = new BinaryWriter(fs);
                     byte[] data = fi.getData();
                     bw.Write(data, 0, data.Length);
@@ -121,6 +122,10 @@ namespace NorsaTix.Modell
                 catch (Exception ex) 
                 {
                     MessageBox.Show(ex.Message);
+                }
+                finally
+                {
+                    if (fs != null) fs.Close();
                 }
             }
 

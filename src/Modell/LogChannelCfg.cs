@@ -258,11 +258,12 @@ namespace NorsaTix.Modell
         /// </summary>
         public void write()
         {
+            FileStream fs = null;
             try
             {
                 string fname = getFilename();
 
-                FileStream fs = new FileStream(fname, FileMode.Create);
+                fs = new FileStream(fname, FileMode.Create);
                 BinaryWriter bw = new BinaryWriter(fs);
 
                 byte[] bytes = getData();
@@ -275,6 +276,10 @@ namespace NorsaTix.Modell
             catch (Exception ex) 
             {
                 MessageBox.Show(ex.Message);
+            }
+            finally
+            {
+                if (fs != null) fs.Close();
             }
 
         }

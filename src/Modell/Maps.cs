@@ -47,10 +47,11 @@ namespace NorsaTix.Modell
 		/// </summary>
 		public int load()
 		{
+			FileStream fs = null;
 			try {
 				string filename = getFilename();
 				FileInfo fi = new FileInfo(filename);
-				FileStream fs = new FileStream(filename, FileMode.Open, FileAccess.Read);
+				fs = new FileStream(filename, FileMode.Open, FileAccess.Read);
 				BinaryReader br = new BinaryReader(fs);
 				Byte[] data = br.ReadBytes((int)fi.Length);
 				fs.Close();
@@ -71,15 +72,19 @@ namespace NorsaTix.Modell
 				notifyListener();
 				return 0;
 			}
+			finally {
+				if (fs != null) fs.Close();
+			}
 		}
 
 
 
 		public void write()
 		{
+			FileStream fs = null;
 			try {
 				string filename = getFilename();
-				FileStream fs = new FileStream(filename, FileMode.Create);
+				fs = new FileStream(filename, FileMode.Create);
 				BinaryWriter bw = new BinaryWriter(fs);
 				Byte[] data = getData();
 				bw.Write(data);
@@ -88,6 +93,9 @@ namespace NorsaTix.Modell
 			}
 			catch (Exception e) {
 				MessageBox.Show(e.Message);
+			}
+			finally {
+				if (fs != null) fs.Close();
 			}
 		}
 
