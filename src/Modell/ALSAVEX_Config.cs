@@ -275,9 +275,8 @@ namespace NorsaTix.Modell
                 }
             }
 
-            // Each source check passes if at least one sound in the pool allows that change. Index
-            // 0 is paired with speed, 1 and 3 with volume, and 2 with track.
-            if (logChnCfg.isUsed(0))
+            // Each source check passes if at least one sound in the pool allows that change.
+            if (logChnCfg.isUsed(Maps.SPEED))
             {
                 bool speedable = false;
                 foreach (SndItem snd in sndPool.SndItems)
@@ -289,7 +288,7 @@ namespace NorsaTix.Modell
 
             }
 
-            if (logChnCfg.isUsed(1) || logChnCfg.isUsed(3))
+            if (logChnCfg.isUsed(Maps.VOLUMEN1) || logChnCfg.isUsed(Maps.VOLUMEN2))
             {
                 bool volumeable = false;
                 foreach (SndItem snd in sndPool.SndItems)
@@ -301,7 +300,7 @@ namespace NorsaTix.Modell
 
             }
 
-            if (logChnCfg.isUsed(2))
+            if (logChnCfg.isUsed(Maps.TRACK))
             {
                 bool trackable = false;
                 foreach (SndItem snd in sndPool.SndItems)

@@ -176,12 +176,12 @@ namespace NorsaTix.Modell
             string path = cfg.Folder;
             // Example: InstID 7 gives FSMI0007.BIN, with four digits, whereas model files use
             // five.
-            return path + @"\VE_SERVO\USER\FSMI" + String.Format("{0:D4}", InstID) + ".BIN";  
+            return path + ADD_PATH + "FSMI" + String.Format("{0:D4}", InstID) + ".BIN";  
         }
 
         public static string getFileName(string path, ushort id)
         {
-            return path + @"\VE_SERVO\USER\FSMI" + String.Format("{0:D4}", id) + ".BIN";  
+            return path + ADD_PATH + "FSMI" + String.Format("{0:D4}", id) + ".BIN";  
         }
 
         public override string ToString()

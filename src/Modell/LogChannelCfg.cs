@@ -67,17 +67,17 @@ namespace NorsaTix.Modell
             // die verwendete(n) logischen Messkanäle definieren
             switch (phyChnCfg.channel[phyChn].PhyChnMode)
             {
-                // Length mode gives one analog channel. Modes 2 and 3 give eight digital channels
-                // numbered 1..8, and mode 0 or any unknown mode gives none.
-                case 1: // PHYCHN_MODE_LAENGE:
+                // Servo mode gives one analog channel. The two sync modes give eight digital
+                // channels numbered 1..8, and NONE or any unknown mode gives none.
+                case PhyChannel.CHANNEL_MODE_SERVO:
                     logChnList.Add(new LogChannel(cfg, phyChn + 1, false, 1, 3, false, false, false, false));
                     break;
-                case 2: // PHYCHN_MODE_YX:
-                case 3: // PHYCHN_MODE_I2t:
+                case PhyChannel.CHANNEL_MODE_MIN_SYNC:
+                case PhyChannel.CHANNEL_MODE_MAX_SYNC:
                     for (uint lc = 1; lc <= 8; lc++)
                         logChnList.Add(new LogChannel(cfg, phyChn + 1, true, lc, 3, false, false, false, false));
                     break;
-                case 0: // PHYCHN_MODE_NC:
+                case PhyChannel.CHANNEL_MODE_NONE:
                     break;
             }
             // sortieren
@@ -157,22 +157,22 @@ namespace NorsaTix.Modell
             // volume 2. Any other value returns false.
             switch (MappingTyp)
             {
-                case 0: // ForSpeed:
+                case Maps.SPEED:
                     foreach (LogChannel l in logChnList)
                         if (l.ForSpeed)
                             return true;
                     return false;
-                case 1: //ForVolume1:
+                case Maps.VOLUMEN1:
                     foreach (LogChannel l in logChnList)
                         if (l.ForVolume1)
                             return true;
                     return false;
-                case 2: //ForTrack:
+                case Maps.TRACK:
                     foreach (LogChannel l in logChnList)
                         if (l.ForTrack)
                             return true;
                     return false;
-                case 3: //ForVolume2:
+                case Maps.VOLUMEN2:
                     foreach (LogChannel l in logChnList)
                         if (l.ForVolume2)
                             return true;
@@ -354,8 +354,8 @@ namespace NorsaTix.Modell
                 if (plug == 2) chn -= 8;
                 // The digital flag is not stored in the file. It comes from the current physical
                 // mode, so the physical configuration has to be loaded before this runs.
-                bool digital = (cfg.phyChnCfg.channel[plug - 1].PhyChnMode == 3) //PHYCHN_MODE_I2t)
-                  || (cfg.phyChnCfg.channel[plug - 1].PhyChnMode == 2); //PHYCHN_MODE_YX)
+                bool digital = (cfg.phyChnCfg.channel[plug - 1].PhyChnMode == PhyChannel.CHANNEL_MODE_MAX_SYNC)
+                  || (cfg.phyChnCfg.channel[plug - 1].PhyChnMode == PhyChannel.CHANNEL_MODE_MIN_SYNC);
 
                 ushort instId = (ushort)(data[pos + 2]);
                 // The file stores a single byte, so 0xff is widened back to 0xffff, which means no
