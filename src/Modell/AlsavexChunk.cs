@@ -57,7 +57,7 @@ namespace NorsaTix.Modell
             // Example: the bytes 10 27 00 00 (hex) read as 0x2710 = 10000.
             for (int i = 3; i >= 0; i--) {
                 res *= 256;
-                res += (uint)src[startIdx + i];
+                res += src[startIdx + i];
             }
             return res;
         }
@@ -66,7 +66,7 @@ namespace NorsaTix.Modell
             ushort res = 0;
             for (int i = 1; i >= 0; i--) {
                 res *= 256;
-                res += (ushort)src[startIdx + i];
+                res += src[startIdx + i];
             }
             return res;
         }
@@ -176,7 +176,7 @@ namespace NorsaTix.Modell
             // own size (sub-chunks plus form type) into the header.
             uint chDSize = getSize() - 8;
             byte[] chDSizeBytes = new byte[4];
-            setUINT(chDSizeBytes, 0, (uint)chDSize);
+            setUINT(chDSizeBytes, 0, chDSize);
 
             byte[] res = copyBytes(chunkID, chDSizeBytes);
             res = copyBytes(res, chunkData);
@@ -636,8 +636,8 @@ namespace NorsaTix.Modell
             for (int t = 0; t < NUM_TRACKS; t++) {
                 for (int dest = 0; dest < NUM_TRACKS; dest++) {
                     setPathParam(t, dest, TRUE_DEST, (byte)dest);
-                    setPathParam(t, dest, PLAY_INTRO, (byte)1);
-                    setPathParam(t, dest, PLAY_EXTRO, (byte)1);
+                    setPathParam(t, dest, PLAY_INTRO, 1);
+                    setPathParam(t, dest, PLAY_EXTRO, 1);
                 }
 
                 setSmplPos(t, TRACK_START, 0);

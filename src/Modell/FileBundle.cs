@@ -91,7 +91,7 @@ namespace NorsaTix.Modell
             try
             {
                 fs = new FileStream(this._fileName, FileMode.Open, FileAccess.Read);
-                rd = new BinaryReader((Stream)fs);
+                rd = new BinaryReader(fs);
                 // Kennung einlesen
                 byte[] data = rd.ReadBytes(Kennung.Length);
                 for (int i = 0; i < Kennung.Length; i++)
@@ -139,7 +139,7 @@ namespace NorsaTix.Modell
                 // Reopened to read the header from the start, since the stream now sits at the end
                 // of the file.
                 fs = new FileStream(this._fileName, FileMode.Open, FileAccess.Read);
-                rd = new BinaryReader((Stream)fs);
+                rd = new BinaryReader(fs);
                 // Die Kennung einlesen => die HEader liegen ja an bekannter Stelle... theoretisch
                 data = rd.ReadBytes(Kennung.Length);
 
@@ -160,7 +160,7 @@ namespace NorsaTix.Modell
                     uint size = getUINT32(data, datactr + 6);
                     // A duplicate ID makes Add throw; loading stops and the entries read before it
                     // stay in srcFiles.
-                    srcFiles.Add((uint)id, new SrcFile(this._fileName, id, ptr, size));
+                    srcFiles.Add(id, new SrcFile(this._fileName, id, ptr, size));
                     filecount--;
                     datactr += 10;
                 }

@@ -145,8 +145,7 @@ namespace NorsaTix.Modell
 
 		public override string ToString()
 		{
-			string str = _ID.ToString();
-			return str;
+			return _ID.ToString();
 		}
 	}
 }

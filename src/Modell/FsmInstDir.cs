@@ -72,7 +72,7 @@ namespace NorsaTix.Modell
         }
         public FsmInstance getAt(int idx)
         {
-            return (FsmInstance)instLst[idx];
+            return instLst[idx];
         }
         public FsmInstance getNew(Fsm fsm)
         {

@@ -118,10 +118,10 @@ namespace NorsaTix.Modell
         {            
             int p = start;
             p += 2;//Größe;
-            ushort id = (ushort)data[p++];//InstanzID;
+            ushort id = data[p++];//InstanzID;
             ushort ID = getWORD(data, p);//Bedienmodell-ID
             p += 2;
-            byte paramCnt = (byte)data[p++];
+            byte paramCnt = data[p++];
            
             _instID = id;
             
@@ -186,9 +186,7 @@ namespace NorsaTix.Modell
 
         public override string ToString()
         {
-            string ret =  fsm.ToString(); 
-            
-            return ret;
+            return fsm.ToString();
         }
 
         public bool isConfiguerd()

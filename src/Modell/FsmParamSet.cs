@@ -33,7 +33,7 @@ namespace NorsaTix.Modell {
 		public void addConstraint(FsmConstraint c) {
 			// refID is used directly as a list index. The referenced parameter must already be
 			// added, in the order the ids assume.
-			Params[(int)c.refID].addConstraint(c);
+			Params[c.refID].addConstraint(c);
 		}
 	}
 	

@@ -322,7 +322,7 @@ namespace NorsaTix.Modell
                         | (l1.ForVolume1 ? (byte)0x40 : (byte)0)
                         | (l1.ForVolume2 ? (byte)0x20 : (byte)0)
                         | (l1.ForTrack ? (byte)0x10 : (byte)0));
-                result[j + 2] = (byte)((byte)l1.FSMInstID & (byte)0xFF);
+                result[j + 2] = (byte)(l1.FSMInstID & 0xFF);
                 j += 3;
             }
             // Prüfsumme hinzufügen
@@ -343,7 +343,7 @@ namespace NorsaTix.Modell
             int pos = 2;
             for (UInt32 n = data[pos++]; n > 0; n--)
             {
-                byte chn = (byte)(data[pos]);
+                byte chn = data[pos];
                 byte numPos = (byte)(data[pos + 1] & 0x0F);
                 bool forSpeed = (((data[pos + 1] & 0x80) != 0) ? true : false);
                 bool forVolume1 = (((data[pos + 1] & 0x40) != 0) ? true : false);

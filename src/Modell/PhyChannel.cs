@@ -58,13 +58,11 @@ namespace NorsaTix.Modell
         {
             int idx = start;
 
-            uint w = getWORD(data, idx);
+            _wMinValidTime = getWORD(data, idx);
             idx += 2;
-            _wMinValidTime = w;
 
-            w = getWORD(data, idx);
+            _wMaxValidTime = getWORD(data, idx);
             idx += 2;
-            _wMaxValidTime = w;
 
             // Flag byte: bit 0 is inverted order, bit 1 is averaging, and the upper four bits hold
             // the logical channel count.
@@ -76,9 +74,8 @@ namespace NorsaTix.Modell
             _bPhyChnTyp = data[idx++];
             _bPhyChnMode = data[idx++];
 
-            w = getWORD(data, idx);
+            _wSyncTime = getWORD(data, idx);
             idx += 2;
-            _wSyncTime = w;
 
             _bNumSync = data[idx++];
             notifyListener();

@@ -130,8 +130,7 @@ namespace NorsaTix.Modell {
             return "";
         }
         public string getFilename() {
-            string fName = cfg.Folder + ADD_PATH+ADD_FNAME_CFG;
-            return fName;
+            return cfg.Folder + ADD_PATH+ADD_FNAME_CFG;
         }
         
         /// <summary>
@@ -264,7 +263,7 @@ namespace NorsaTix.Modell {
                 len++;
             }
             // The checksum covers all bytes except its own two.
-            setWORD(data, data.Length-2, calcCheckSum(data, 0, data.Length-2, (ushort)0));
+            setWORD(data, data.Length-2, calcCheckSum(data, 0, data.Length-2, 0));
             return data;
         }
         private void takeData(byte [] data) {
@@ -380,7 +379,7 @@ namespace NorsaTix.Modell {
                 fs.Close();
                 // The checksum covers everything but the final two bytes, matching the layout
                 // produced by write.
-                ushort chSum = calcCheckSum(data,0, data.Length-2, (ushort)0);
+                ushort chSum = calcCheckSum(data,0, data.Length-2, 0);
                 if (chSum == getWORD(data, data.Length-2)) {
                     // Starts after the length word; each channel reports how many bytes it
                     // consumed.
@@ -420,7 +419,7 @@ namespace NorsaTix.Modell {
 
                 // The checksum is chained across header, both channels and the two timer bytes,
                 // skipping its own slot.
-                ushort chSum = calcCheckSum(header, 0, header.Length, (ushort)0);
+                ushort chSum = calcCheckSum(header, 0, header.Length, 0);
                 chSum = calcCheckSum(chBin0, 0, chBin0.Length, chSum);
                 chSum = calcCheckSum(chBin1, 0, chBin1.Length, chSum);
                 chSum = calcCheckSum(end, 0, end.Length-2, chSum);
