@@ -17,7 +17,7 @@ namespace NorsaTix.View
         // Dialog Elemente
         private System.ComponentModel.IContainer components;
         private Panel panMap;
-        private Button button1;
+        private Button btnClose;
 
         ALSAVEX_Config cfg;
         UC_Mapping mapping;
@@ -34,7 +34,7 @@ namespace NorsaTix.View
         private void InitializeComponent()
         {
             this.panMap = new System.Windows.Forms.Panel();
-            this.button1 = new System.Windows.Forms.Button();
+            this.btnClose = new System.Windows.Forms.Button();
             this.SuspendLayout();
             // 
             // panMap
@@ -44,23 +44,23 @@ namespace NorsaTix.View
             this.panMap.Size = new System.Drawing.Size(702, 419);
             this.panMap.TabIndex = 0;
             // 
-            // button1
+            // btnClose
             // 
-            this.button1.DialogResult = System.Windows.Forms.DialogResult.OK;
-            this.button1.Location = new System.Drawing.Point(308, 437);
-            this.button1.Name = "button1";
-            this.button1.Size = new System.Drawing.Size(114, 37);
-            this.button1.TabIndex = 1;
-            this.button1.Text = "Schließen";
-            this.button1.UseVisualStyleBackColor = true;
-            this.button1.Click += new System.EventHandler(this.button1_Click);
+            this.btnClose.DialogResult = System.Windows.Forms.DialogResult.OK;
+            this.btnClose.Location = new System.Drawing.Point(308, 437);
+            this.btnClose.Name = "btnClose";
+            this.btnClose.Size = new System.Drawing.Size(114, 37);
+            this.btnClose.TabIndex = 1;
+            this.btnClose.Text = "Schließen";
+            this.btnClose.UseVisualStyleBackColor = true;
+            this.btnClose.Click += new System.EventHandler(this.btnClose_Click);
             // 
             // DlgMapping
             // 
             this.AutoScaleDimensions = new System.Drawing.SizeF(6F, 13F);
             this.AutoScaleMode = System.Windows.Forms.AutoScaleMode.Font;
             this.ClientSize = new System.Drawing.Size(731, 479);
-            this.Controls.Add(this.button1);
+            this.Controls.Add(this.btnClose);
             this.Controls.Add(this.panMap);
             this.FormBorderStyle = System.Windows.Forms.FormBorderStyle.Fixed3D;
             this.MaximizeBox = false;
@@ -90,12 +90,12 @@ namespace NorsaTix.View
         } // OnFormClosed
 
         /// <summary>
-        /// Closing comes from button1's DialogResult of OK when the dialog is shown modally; this
+        /// Closing comes from btnClose's DialogResult of OK when the dialog is shown modally; this
         /// handler does no work of its own.
         /// </summary>
-        private void button1_Click(object sender, EventArgs e)
-        { // button1_Click
-        } // button1_Click
+        private void btnClose_Click(object sender, EventArgs e)
+        { // btnClose_Click
+        } // btnClose_Click
 
     } // class
 } // namespace

@@ -44,7 +44,7 @@ namespace NorsaTix.View
         private System.Windows.Forms.ColumnHeader columnHeader8;
         private System.Windows.Forms.ColumnHeader columnHeader9;
         private System.Windows.Forms.ColumnHeader columnHeader10;
-        private System.Windows.Forms.Button button1;
+        private System.Windows.Forms.Button btnExpert;
 
         public void UC_ViewerInit(ALSAVEX_Config cfg, System.Windows.Forms.Control parent, DlgCtrl mainDlg)
         { // UC_ViewerInit
@@ -326,10 +326,10 @@ namespace NorsaTix.View
             lvLogChn.Focus();
         } // UC_LogChannel_VisibleChanged
 
-        private void button1_Click(object sender, EventArgs e)
-        { // button1_Click
+        private void btnExpert_Click(object sender, EventArgs e)
+        { // btnExpert_Click
             new DlgLogChnExpert(cfg).ShowDialog(this);
-        } // button1_Click
+        } // btnExpert_Click
 
         /// <summary>
         /// Every width assignment fires ColumnWidthChanged. colInit stays false until all ten are
@@ -407,7 +407,7 @@ namespace NorsaTix.View
             this.columnHeader8 = new System.Windows.Forms.ColumnHeader();
             this.columnHeader9 = new System.Windows.Forms.ColumnHeader();
             this.columnHeader10 = new System.Windows.Forms.ColumnHeader();
-            this.button1 = new System.Windows.Forms.Button();
+            this.btnExpert = new System.Windows.Forms.Button();
             ((System.ComponentModel.ISupportInitialize)(this.nudNumPos)).BeginInit();
             this.SuspendLayout();
             // btnSelectFSM
@@ -545,18 +545,18 @@ namespace NorsaTix.View
             this.columnHeader9.Width = 275;
             // columnHeader10
             this.columnHeader10.Text = "Parameter";
-            // button1
-            this.button1.Location = new System.Drawing.Point(630, 0);
-            this.button1.Name = "button1";
-            this.button1.Size = new System.Drawing.Size(72, 23);
-            this.button1.TabIndex = 11;
-            this.button1.Text = "Erweitert...";
-            this.button1.UseVisualStyleBackColor = true;
-            this.button1.Click += new System.EventHandler(this.button1_Click);
+            // btnExpert
+            this.btnExpert.Location = new System.Drawing.Point(630, 0);
+            this.btnExpert.Name = "btnExpert";
+            this.btnExpert.Size = new System.Drawing.Size(72, 23);
+            this.btnExpert.TabIndex = 11;
+            this.btnExpert.Text = "Erweitert...";
+            this.btnExpert.UseVisualStyleBackColor = true;
+            this.btnExpert.Click += new System.EventHandler(this.btnExpert_Click);
             // UC_LogChannel
             this.AutoScaleDimensions = new System.Drawing.SizeF(6F, 13F);
             this.AutoScaleMode = System.Windows.Forms.AutoScaleMode.Font;
-            this.Controls.Add(this.button1);
+            this.Controls.Add(this.btnExpert);
             this.Controls.Add(this.lvLogChn);
             this.Controls.Add(this.panMemory);
             this.Controls.Add(this.btnParams);
